@@ -29,7 +29,7 @@ namespace UnityEngine
         /// <summary>Drops the current scene, its time and its input, for a new one to be built.</summary>
         public static void Clear()
         {
-            foreach (GameObject o in objects) o.destroyed = true;
+            foreach (Object o in objects.SelectMany(o => o.components).Concat<Object>(objects)) o.destroyed = true;
             objects.Clear(); routines.Clear(); pendingDestroy.Clear();
             loaded = quit = false;
             Time.time = fixedTime = 0; Time.timeScale = 1;
