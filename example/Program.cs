@@ -54,7 +54,8 @@ static class Program
             MethodInfo method = m.GetType().GetMethod(methodName);
             if (method == null) continue;
             object[] args = method.GetParameters().Select(p => Convert.ChangeType(argument, p.ParameterType)).ToArray();
-            method.Invoke(m, args);
+            try { method.Invoke(m, args); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return;
         }
         Console.WriteLine("? no object " + objectName + " with a method " + methodName);

@@ -130,6 +130,7 @@ public static class Scenes
         spec.img_speed = Add<Image>("SpeedBar", spec.transform);
         spec.img_suspension = Add<Image>("SuspensionBar", spec.transform);
         spec.img_fual = Add<Image>("FualBar", spec.transform);
+        foreach (Image bar in new[] { spec.img_power, spec.img_speed, spec.img_suspension, spec.img_fual }) bar.fillAmount = 0;
 
         GameController game = Add<GameController>("GameController");
         game.MapParent = Obj("MapParent").transform;

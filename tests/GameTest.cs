@@ -18,6 +18,9 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
         Environment.SetEnvironmentVariable("WWW_BASE_URL", "http://127.0.0.1:1");
         Console.SetOut(output);
+        // The game's statics as a new start of the program has them.
+        UIController.CurrentScreen = UIController.GAMESCREENS.MAINSCREEN;
+        DrawLine2D.EnableDrawing = false;
     }
 
     public void Dispose()
