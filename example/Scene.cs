@@ -182,7 +182,7 @@ public static class Scenes
         if (tutorial)
         {
             Trigger("TutsStart", t, 3);
-            Trigger("TutsDone", t, 16);
+            Trigger("TutsDone", t, 8);
         }
         return map.gameObject;
     }

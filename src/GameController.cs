@@ -93,6 +93,7 @@ public class GameController : MonoBehaviour
 
         //reset coin
         _map.ResetCoins();
+        UIController.coins = 0;
 
         Cars[UIController.SelectedCar].SetActive(true);
     }
