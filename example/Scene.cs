@@ -206,7 +206,39 @@ public static class Scenes
         return car.gameObject;
     }
 
+    const string Icons = "https://moregames.example/GameDevelopment/MoreGameApi/icons/";
+
+    /// <summary>The more-games button (child 0 the hint, its child 0 the hint Text), the panels and their row prefabs.</summary>
     static void MoreGames()
     {
+        MoreGameApi api = Add<MoreGameApi>("MoreGameApi");
+        api.AppDetails = new List<Details>();
+        api.MoreGameButton = Obj("MoreGameButton", canvas, false);
+        Label("HintText", Obj("Hint", api.MoreGameButton.transform, false).transform, "Please Hold on till 3 Second");
+        MoreGameDataController more = Add<MoreGameDataController>("MoreGameDataController");
+        more.MoreGamePanel = Obj("MoreGamePanel", canvas, false);
+        more.parent = Obj("Rows", more.MoreGamePanel.transform);
+        more.GamePrefab = RowPrefab("MoreGameRow");
+        more.Versioncode = Label("Version", more.MoreGamePanel.transform);
+        more.ClickSound = more.gameObject.AddComponent<AudioSource>();
+
+        StaticMoreGameController kids = Add<StaticMoreGameController>("StaticMoreGameController");
+        kids.staticMoreGamePanel = Obj("StaticMoreGamePanel", canvas, false);
+        kids.parentPanel = Obj("Rows", kids.staticMoreGamePanel.transform);
+        kids.staticPrefab = RowPrefab("StaticGameRow");
+        Add<StaticPanelGameAPI>("StaticPanelGameAPI").AppDetails = new List<Details>
+        {
+            new Details(0, "Kids Puzzle", "https://play.google.com/store/apps/details?id=com.example.kidspuzzle", Icons + "kids0.png"),
+            new Details(1, "Kids Colors", "https://play.google.com/store/apps/details?id=com.example.kidscolors", Icons + "kids1.png"),
+        };
+    }
+
+    static GameObject RowPrefab(string name)
+    {
+        MoreGameButtonClick row = Add<MoreGameButtonClick>(name);
+        row.gameObject.isPrefab = true;
+        Add<Image>("Icon", row.transform);
+        Label("Name", row.transform);
+        return row.gameObject;
     }
 }

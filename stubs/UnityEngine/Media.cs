@@ -188,7 +188,8 @@ namespace UnityEngine
         }
 
         public bool isDone => task.IsCompleted;
-        internal override bool keepWaiting => !isDone;
+        /// <summary>Frames run faster than real time: a coroutine waiting on it waits for the answer.</summary>
+        internal override bool keepWaiting => !task.Wait(client.Timeout);
         /// <summary>Null on success, the reason on failure.</summary>
         public string error => isDone ? failure : null;
         public string text => bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes);
