@@ -35,7 +35,7 @@ static class Program
                     default: Console.WriteLine("commands: click <object>[#n] <method> [argument], key <KeyCode>, touch <x> <y>, drag <x> <y>, release, wait <seconds>, screen, quit"); break;
                 }
             }
-            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is InvalidCastException)
             {
                 Console.WriteLine("? " + line + ": " + e.Message);
             }

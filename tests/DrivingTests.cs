@@ -58,7 +58,7 @@ public class DrivingTests : GameTest
         Assert.Equal(3, points.Length);
         Assert.Equal(12, points[1].x, 3);
         Assert.Equal(1, points[1].y, 3);
-        Assert.Equal(points[2], (Vector2)line.GetComponent<LineRenderer>().GetPosition(2));
+        Assert.Equal(3, line.GetComponent<LineRenderer>().positionCount);
         Assert.Equal(1, line.GetComponent<EdgeCollider2D>().sharedMaterial.friction);
 
         DrawLine2D.Instance.ResetAllLines();

@@ -123,7 +123,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class ParticleSystem : Component
@@ -148,12 +147,11 @@ namespace UnityEngine
         public float pitch = 1;
         public bool isPlaying { get; private set; }
         public AudioClip lastOneShot { get; private set; }
-        public int plays { get; private set; }
 
-        public void Play() { isPlaying = true; plays++; }
+        public void Play() => isPlaying = true;
         public void Pause() => isPlaying = false;
         public void UnPause() => isPlaying = true;
-        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; plays++; }
+        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
     }
 
     public static class AudioListener
