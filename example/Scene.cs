@@ -29,12 +29,11 @@ public static class Scenes
 
     static Sprite Blank() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
 
-    static T Box<T>(T box, Vector2 size, Vector2 offset, bool isTrigger = false) where T : BoxCollider2D
+    static void Box(BoxCollider2D box, Vector2 size, Vector2 offset, bool isTrigger = false)
     {
         box.size = size;
         box.offset = offset;
         box.isTrigger = isTrigger;
-        return box;
     }
 
     static void Ground(Transform parent, params Vector2[] points) => Add<EdgeCollider2D>("Ground", parent).points = points;
