@@ -96,7 +96,16 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        /// <summary>The area on the texture that the image samples; no atlas here, so the sprite's rect.</summary>
+        public Rect textureRect => rect;
+
+        /// <summary>Refuses a rect that does not lie within the texture, as the engine does.</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            if (rect.x < 0 || rect.y < 0 || rect.x + rect.width > texture.width || rect.y + rect.height > texture.height)
+                throw new ArgumentException($"Could not create sprite ({rect.x}, {rect.y}, {rect.width}, {rect.height}) from a {texture.width}x{texture.height} texture.");
+            return new Sprite { texture = texture, rect = rect };
+        }
     }
 
     public class SpriteRenderer : Component
@@ -192,10 +201,10 @@ namespace UnityEngine
         public string error => isDone ? failure : null;
         public string text => bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes);
 
-        /// <summary>The body decoded as PNG, or null when it is none.</summary>
+        /// <summary>The body decoded as PNG; when it is none (or no answer came), a small blank placeholder, as the engine gives.</summary>
         public Texture2D texture
         {
-            get { try { return bytes == null ? null : Texture2D.Decode(bytes); } catch (Exception) { return null; } }
+            get { try { return Texture2D.Decode(bytes); } catch (Exception) { return new Texture2D(8, 8); } }
         }
 
         public void Dispose() => bytes = null;
