@@ -159,12 +159,13 @@ public class MoreGameDataController : MonoBehaviour {
             WWW www = new WWW(link[0]);
             yield return www;
             var mTex = www.texture;
-            if (mTex != null)
+            imgSprite = null;
+            // A failed download gives a placeholder texture: it is neither shown nor saved.
+            if (string.IsNullOrEmpty(www.error) && mTex != null)
             {
 
-                // Takes a 300x300 region from the texture's lower-left corner.
-                imgSprite = Sprite.Create(mTex, new Rect(0, 0, 300, 300
-               ), new Vector2(150, 150));
+                // Takes the whole texture, pivoted at its centre.
+                imgSprite = Sprite.Create(mTex, new Rect(0, 0, mTex.width, mTex.height), new Vector2(0.5f, 0.5f));
                 byte[] pngData = mTex.EncodeToPNG();
                 // Saved as "<No>.png" under DataPath, e.g. No 2 gives "2.png".
                 string path = Path.Combine(DataPath, int.Parse(link[1]) + ".png");

@@ -63,11 +63,12 @@ public class StaticMoreGameController : MonoBehaviour {
             WWW www = new WWW(link[0]);
             yield return www;
             var mTex = www.texture;
-            if (mTex != null)
+            imgSprite = null;
+            // A failed download gives a placeholder texture: it is neither shown nor saved.
+            if (string.IsNullOrEmpty(www.error) && mTex != null)
             {
 
-                imgSprite = Sprite.Create(mTex, new Rect(0, 0, 300, 300
-               ), new Vector2(150, 150));
+                imgSprite = Sprite.Create(mTex, new Rect(0, 0, mTex.width, mTex.height), new Vector2(0.5f, 0.5f));
                 byte[] pngData = mTex.EncodeToPNG();
                 string path = Path.Combine(DataPath, int.Parse(link[1]) + ".png");
                 File.WriteAllBytes(path, pngData);

@@ -11,7 +11,7 @@ using Xunit;
 
 public class MoreGamesTests : GameTest
 {
-    /// <summary>Serves a small list (this app's entry and a short record among it) and 300x300 icons on 127.0.0.1.</summary>
+    /// <summary>Serves a small list (this app's entry and a short record among it) and icons on 127.0.0.1: 300x300, A's 100x100, B's missing.</summary>
     sealed class ListServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
@@ -26,7 +26,7 @@ public class MoreGamesTests : GameTest
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
             Environment.SetEnvironmentVariable("WWW_BASE_URL", $"http://127.0.0.1:{port}");
-            byte[] icon = new Texture2D(300, 300).EncodeToPNG();
+            byte[] icon = new Texture2D(300, 300).EncodeToPNG(), small = new Texture2D(100, 100).EncodeToPNG();
             string link = "https://play.google.com/store/apps/details?id=";
             byte[] list = Encoding.UTF8.GetBytes($"A|{link}com.example.a|http://x/a.png#Self|{link}{Application.identifier}|http://x/s.png#short|x#B|{link}com.example.b|http://x/b.png");
             Task.Run(() =>
@@ -37,7 +37,8 @@ public class MoreGamesTests : GameTest
                     try { c = listener.GetContext(); } catch (HttpListenerException) { return; }
                     bool isList = c.Request.Url.AbsolutePath == "/GameDevelopment/MoreGameApi/gameapi.php";
                     if (isList) listRequests++;
-                    byte[] body = isList ? list : icon;
+                    byte[] body = isList ? list : c.Request.Url.AbsolutePath == "/a.png" ? small : icon;
+                    if (c.Request.Url.AbsolutePath == "/b.png") c.Response.StatusCode = 404;
                     c.Response.OutputStream.Write(body, 0, body.Length);
                     c.Response.Close();
                 }
@@ -67,8 +68,10 @@ public class MoreGamesTests : GameTest
         Transform row = Rows.GetChild(1);
         Assert.Equal("B", row.GetChild(1).GetComponent<Text>().text);
         Assert.Equal("https://play.google.com/store/apps/details?id=com.example.b~B", row.GetComponent<MoreGameButtonClick>().PackageName);
-        Assert.Equal(300, row.GetChild(0).GetComponent<Image>().sprite.rect.width);
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "MoreGame", "1.png")));
+        Assert.Null(row.GetChild(0).GetComponent<Image>().sprite);
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "MoreGame", "1.png")));
+        Assert.Equal(100, Rows.GetChild(0).GetChild(0).GetComponent<Image>().sprite.rect.width);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "MoreGame", "0.png")));
 
         StartWithRows(Rows);
         Assert.Equal(1, server.listRequests);
