@@ -20,7 +20,7 @@ public class Prefs
             //serialise the object, This is stored into the stream
             serializer.Serialize (stream, instance);
             //Save this into Player Prefs
-            PlayerPrefs.SetString(name, System.Text.Encoding.ASCII.GetString(stream.ToArray()));
+            PlayerPrefs.SetString(name, System.Text.Encoding.UTF8.GetString(stream.ToArray()));
         }
     }
 
@@ -37,7 +37,7 @@ public class Prefs
         settings.XmlResolver = null;
 
         //Gaining the bytes from Player prefs
-        using (MemoryStream stream = new MemoryStream(System.Text.Encoding.ASCII.GetBytes(PlayerPrefs.GetString(name))))
+        using (MemoryStream stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(PlayerPrefs.GetString(name))))
         using (XmlReader reader = XmlReader.Create(stream, settings))
         {
             //deserialize the object from the stream

@@ -19,14 +19,14 @@ public class LibraryTests : GameTest
     [Fact]
     public void PrefsRoundTripAsXmlAndJson()
     {
-        var sample = new Sample { Number = 7, Names = new List<string> { "a", "b" } };
+        var sample = new Sample { Number = 7, Names = new List<string> { "a", "Straße" } };
         Prefs.Save("xml", sample);
         Prefs.SaveJson("json", sample);
         Assert.StartsWith("<?xml", PlayerPrefs.GetString("xml"));
         foreach (Sample back in new[] { Prefs.Load<Sample>("xml"), Prefs.LoadJson<Sample>("json") })
         {
             Assert.Equal(7, back.Number);
-            Assert.Equal(new[] { "a", "b" }, back.Names);
+            Assert.Equal(new[] { "a", "Straße" }, back.Names);
         }
         Assert.Null(Prefs.Load<Sample>("missing"));
     }
