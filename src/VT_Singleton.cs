@@ -74,7 +74,6 @@ public abstract class VT_Singleton<T> : MonoBehaviour where T : MonoBehaviour
     protected virtual void OnDestroy()
     {
         _instance = null;
-        applicationIsQuitting = true;
     }
 
     protected virtual void OnApplicationQuit()

@@ -95,6 +95,10 @@ public class LibraryTests : GameTest
         Engine.Load();
         var placed = new GameObject("placed").AddComponent<VTMono>();
         Assert.Same(placed, VTMono.Instance);
+
+        UnityEngine.Object.Destroy(placed.gameObject);
+        Engine.Frame();
+        Assert.NotNull(VTMono.Instance);
     }
 
     [Fact]
