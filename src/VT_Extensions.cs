@@ -57,9 +57,10 @@ public class ImageAlphaRaycastFilter : MonoBehaviour, ICanvasRaycastFilter
         Vector2 offset = v - rectTransform.rect.min;
         offset.x /= rectTransform.rect.width;
         offset.y /= rectTransform.rect.height;
-        // This samples the whole texture, not the sprite's own rect, and GetPixel needs a readable
-        // texture.
-        float alpha = this.image.sprite.texture.GetPixel((int)(offset.x * this.image.sprite.texture.width), (int)(offset.y * this.image.sprite.texture.height)).a;
+        // This samples the sprite's own rect on its texture (an atlas too), and GetPixel needs a
+        // readable texture.
+        Rect area = this.image.sprite.textureRect;
+        float alpha = this.image.sprite.texture.GetPixel((int)(area.x + offset.x * area.width), (int)(area.y + offset.y * area.height)).a;
         return alpha > 0f;
     }
 }

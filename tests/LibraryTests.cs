@@ -104,9 +104,10 @@ public class LibraryTests : GameTest
     [Fact]
     public void AlphaFilterLetsClicksThroughOnlyOnOpaquePixels()
     {
-        var png = PngBuilder.Create(2, 1, true);
-        png.SetPixel(new Pixel(0, 0, 0, 0, false), 0, 0);
-        png.SetPixel(new Pixel(255, 255, 255, 255, false), 1, 0);
+        // A sheet of clear and opaque pixels by turns; the sprite is its right half.
+        var png = PngBuilder.Create(4, 1, true);
+        for (int x = 0; x < 4; x++)
+            png.SetPixel(new Pixel(255, 255, 255, (byte)(x % 2 * 255), false), x, 0);
         var stream = new MemoryStream();
         png.Save(stream);
         Texture2D texture = Texture2D.Decode(stream.ToArray());
@@ -116,7 +117,7 @@ public class LibraryTests : GameTest
         var rect = go.AddComponent<RectTransform>();
         rect.position = new Vector3(100, 100, 0);
         rect.sizeDelta = new Vector2(200, 200);
-        go.AddComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, 2, 1), Vector2.zero);
+        go.AddComponent<Image>().sprite = Sprite.Create(texture, new Rect(2, 0, 2, 1), Vector2.zero);
         var filter = go.AddComponent<ImageAlphaRaycastFilter>();
 
         Assert.False(filter.IsRaycastLocationValid(new Vector2(50, 100), null));
