@@ -287,6 +287,8 @@ public class UIController : MonoBehaviour
             {
                 Dispatcher.InvokeExtended(this, () =>
                 {
+                    // A later tap chose another car before this one came up.
+                    if (CarSelectionParent.GetChild(SelectedCar).gameObject != car) return;
                     car.gameObject.SetActive(true);
                     GameController.Instance.OnChangeCar();
                 }, 0.1f);
