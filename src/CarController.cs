@@ -44,6 +44,10 @@ public class CarController : MonoBehaviour
     {
         UIController.Onpause += onpausegame;
     }
+    private void OnDestroy()
+    {
+        UIController.Onpause -= onpausegame;
+    }
     void OnEnable()
     {
         SetCarSpeed();
