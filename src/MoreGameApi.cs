@@ -91,6 +91,7 @@ public class MoreGameApi : MonoBehaviour {
         {
             this.MoreGameButton.SetActive(false);
         }
+        www.Dispose();
     }
 
     /// <summary>
