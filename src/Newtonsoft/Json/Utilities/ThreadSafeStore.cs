@@ -24,10 +24,10 @@ namespace Newtonsoft.Json.Utilities
     {
       if (this._store == null)
         return this.AddValue(key);
-      TValue obj;
-      if (!this._store.TryGetValue(key, out obj))
+      TValue value;
+      if (!this._store.TryGetValue(key, out value))
         return this.AddValue(key);
-      return obj;
+      return value;
     }
 
     /// <summary>
@@ -36,26 +36,26 @@ namespace Newtonsoft.Json.Utilities
     /// </summary>
     private TValue AddValue(TKey key)
     {
-      TValue obj = this._creator(key);
+      TValue value = this._creator(key);
       lock (this._lock)
       {
         if (this._store == null)
         {
           this._store = new Dictionary<TKey, TValue>();
-          this._store[key] = obj;
+          this._store[key] = value;
         }
         else
         {
-          TValue local;
-          if (this._store.TryGetValue(key, out local))
-            return local;
+          TValue existing;
+          if (this._store.TryGetValue(key, out existing))
+            return existing;
           // A write adds to a copy and then swaps the reference, so the dictionary an unlocked
           // reader already holds is not changed in place.
-          Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>((IDictionary<TKey, TValue>) this._store);
-          dictionary[key] = obj;
+          Dictionary<TKey, TValue> dictionary = new Dictionary<TKey, TValue>(this._store);
+          dictionary[key] = value;
           this._store = dictionary;
         }
-        return obj;
+        return value;
       }
     }
   }
