@@ -61,7 +61,7 @@ public class MoreGameApi : MonoBehaviour {
             if (www.isDone)
             {
                 Debug.Log("WEB service");
-                data = www.text.ToString().Split('#');
+                data = www.text.Split('#');
                 AppDetails = new List<Details>();
                 // i counts only kept entries, so No runs 0..n-1 and matches the child index that
                 // DownloadImage fills.
@@ -119,7 +119,7 @@ public class MoreGameApi : MonoBehaviour {
     bool IsSelfAndroid(string link)
     {
         string[] parts = link.Split('=');
-        if (parts.Length > 1 && parts[1].ToString() == UnityEngine.Application.identifier)
+        if (parts.Length > 1 && parts[1] == UnityEngine.Application.identifier)
         {
             return true;
         }

@@ -24,8 +24,8 @@ public class MoreGameButtonClick : MonoBehaviour {
     void OpenGame()
     {
         bool IsNoPackageFound = false;
-        string OnlyLink = this.PackageName.Split('~')[0].ToString();
-        string packageName = OnlyLink.Split('=')[1].ToString();
+        string OnlyLink = this.PackageName.Split('~')[0];
+        string packageName = OnlyLink.Split('=')[1];
         Debug.Log(packageName);
 
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

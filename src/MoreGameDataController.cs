@@ -176,9 +176,9 @@ public class MoreGameDataController : MonoBehaviour {
         }
 		
 		parent.transform.GetChild(int.Parse(link[1])).GetChild(0).gameObject.GetComponent<Image>().sprite = imgSprite;
-		parent.transform.GetChild(int.Parse(link[1])).GetChild(1).gameObject.GetComponent<Text>().text = link[2].ToString();
+		parent.transform.GetChild(int.Parse(link[1])).GetChild(1).gameObject.GetComponent<Text>().text = link[2];
 		// "link~name" lets OnClick split off the link.
-		parent.transform.GetChild(int.Parse(link[1])).gameObject.GetComponent<MoreGameButtonClick>().PackageName = link[3].ToString() +"~" + link[2].ToString();
+		parent.transform.GetChild(int.Parse(link[1])).gameObject.GetComponent<MoreGameButtonClick>().PackageName = link[3] +"~" + link[2];
     }
 
 	public void Button_Rate()
