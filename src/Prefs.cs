@@ -59,7 +59,6 @@ public class Prefs
     {
 
         string StringToLoad = PlayerPrefs.GetString(Key);
-        T temp = Newtonsoft.Json.JsonConvert.DeserializeObject<T>(StringToLoad);
-        return temp;
+        return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(StringToLoad);
     }
 }
