@@ -152,11 +152,11 @@ public class MoreGameDataController : MonoBehaviour {
     }
 	private Sprite imgSprite;
 
-	IEnumerator DownloadImage(string[] link)
+	IEnumerator DownloadImage(string[] details)
     {
        
         {
-            WWW www = new WWW(link[0]);
+            WWW www = new WWW(details[0]);
             yield return www;
             var mTex = www.texture;
             imgSprite = null;
@@ -168,17 +168,17 @@ public class MoreGameDataController : MonoBehaviour {
                 imgSprite = Sprite.Create(mTex, new Rect(0, 0, mTex.width, mTex.height), new Vector2(0.5f, 0.5f));
                 byte[] pngData = mTex.EncodeToPNG();
                 // Saved as "<No>.png" under DataPath, e.g. No 2 gives "2.png".
-                string path = Path.Combine(DataPath, int.Parse(link[1]) + ".png");
+                string path = Path.Combine(DataPath, int.Parse(details[1]) + ".png");
                 File.WriteAllBytes(path, pngData);
             }
             
 			www.Dispose();
         }
 		
-		parent.transform.GetChild(int.Parse(link[1])).GetChild(0).gameObject.GetComponent<Image>().sprite = imgSprite;
-		parent.transform.GetChild(int.Parse(link[1])).GetChild(1).gameObject.GetComponent<Text>().text = link[2];
+		parent.transform.GetChild(int.Parse(details[1])).GetChild(0).gameObject.GetComponent<Image>().sprite = imgSprite;
+		parent.transform.GetChild(int.Parse(details[1])).GetChild(1).gameObject.GetComponent<Text>().text = details[2];
 		// "link~name" lets OnClick split off the link.
-		parent.transform.GetChild(int.Parse(link[1])).gameObject.GetComponent<MoreGameButtonClick>().PackageName = link[3] +"~" + link[2];
+		parent.transform.GetChild(int.Parse(details[1])).gameObject.GetComponent<MoreGameButtonClick>().PackageName = details[3] +"~" + details[2];
     }
 
 	public void Button_Rate()

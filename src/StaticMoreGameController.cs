@@ -56,11 +56,11 @@ public class StaticMoreGameController : MonoBehaviour {
 	/// Downloads one icon and saves it as "&lt;No&gt;.png". It then fills the button at child index
 	/// No with the icon, the name, and "link~name" for MoreGameButtonClick.
 	/// </summary>
-	IEnumerator DownloadImage(string[] link)
+	IEnumerator DownloadImage(string[] details)
     {
 
         {
-            WWW www = new WWW(link[0]);
+            WWW www = new WWW(details[0]);
             yield return www;
             var mTex = www.texture;
             imgSprite = null;
@@ -70,16 +70,16 @@ public class StaticMoreGameController : MonoBehaviour {
 
                 imgSprite = Sprite.Create(mTex, new Rect(0, 0, mTex.width, mTex.height), new Vector2(0.5f, 0.5f));
                 byte[] pngData = mTex.EncodeToPNG();
-                string path = Path.Combine(DataPath, int.Parse(link[1]) + ".png");
+                string path = Path.Combine(DataPath, int.Parse(details[1]) + ".png");
                 File.WriteAllBytes(path, pngData);
             }
 
             www.Dispose();
         }
 
-		parentPanel.transform.GetChild(int.Parse(link[1])).GetChild(0).gameObject.GetComponent<Image>().sprite = imgSprite;
-		parentPanel.transform.GetChild(int.Parse(link[1])).GetChild(1).gameObject.GetComponent<Text>().text = link[2];
-		parentPanel.transform.GetChild(int.Parse(link[1])).gameObject.GetComponent<MoreGameButtonClick>().PackageName = link[3] + "~" + link[2];
+		parentPanel.transform.GetChild(int.Parse(details[1])).GetChild(0).gameObject.GetComponent<Image>().sprite = imgSprite;
+		parentPanel.transform.GetChild(int.Parse(details[1])).GetChild(1).gameObject.GetComponent<Text>().text = details[2];
+		parentPanel.transform.GetChild(int.Parse(details[1])).gameObject.GetComponent<MoreGameButtonClick>().PackageName = details[3] + "~" + details[2];
     }
 
 }
