@@ -35,10 +35,11 @@ public class MoreGamesTests : GameTest
                 {
                     HttpListenerContext c;
                     try { c = listener.GetContext(); } catch (HttpListenerException) { return; }
-                    bool isList = c.Request.Url.AbsolutePath == "/GameDevelopment/MoreGameApi/gameapi.php";
+                    string path = c.Request.Url.AbsolutePath;
+                    bool isList = path == "/GameDevelopment/MoreGameApi/gameapi.php";
                     if (isList) listRequests++;
-                    byte[] body = isList ? list : c.Request.Url.AbsolutePath == "/a.png" ? small : icon;
-                    if (c.Request.Url.AbsolutePath == "/b.png") c.Response.StatusCode = 404;
+                    byte[] body = isList ? list : path == "/a.png" ? small : icon;
+                    if (path == "/b.png") c.Response.StatusCode = 404;
                     c.Response.OutputStream.Write(body, 0, body.Length);
                     c.Response.Close();
                 }
